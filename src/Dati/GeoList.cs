@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Mitch.Dati
+{
+    public class GeoList
+    {
+        public List<LocationResult> results { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mitch.Dati
+{
+    public class Geometry
+    {
+        public Location location { get; set; }
+    }
+}

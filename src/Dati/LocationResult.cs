@@ -1,0 +1,7 @@
+namespace Mitch.Dati
+{
+    public class LocationResult
+    {
+        public Geometry geometry { get; set; }
+    }
+}
