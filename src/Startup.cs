@@ -13,7 +13,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Logging;
 using Microsoft.IdentityModel.Tokens;
-using MySql.Data.EntityFrameworkCore.Infrastructure;
+using MySql.EntityFrameworkCore.Infrastructure;
 
 namespace Mitch
 {

@@ -9,23 +9,26 @@ using Microsoft.AspNetCore.Mvc;
 using mitch.DTO.User;
 using Mitch.Models;
 using Microsoft.AspNetCore.Authorization;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
 
 namespace Mitch.Controllers
 {
     public class MailController : ControllerBase
     {
-        private const string SMTP_SERVER = "smtp.gmail.com"; 
-        private const string SENDER_USERNAME = "******"; 
-        private const string SENDER_PASSWORD = "******"; 
-        private const string FROM_ADDRESS = "******"; 
+        private string SMTP_SERVER => Smtp["Server"];
+        private string SENDER_USERNAME => Smtp["Username"];
+        private string SENDER_PASSWORD => Smtp["Password"];
+        private string FROM_ADDRESS => Smtp["From"];
+        private readonly IConfiguration Smtp;
  
         private readonly mitchdbContext Database;
 
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 
-        public MailController()
+        public MailController(IConfiguration configuration)
         {
-           
+            Smtp = configuration.GetSection("Smtp");
             Database = new mitchdbContext();
         }
         [ActionName("share")]
@@ -35,7 +38,7 @@ namespace Mitch.Controllers
            
             try
             {
-                User us = Database.User.Where(u => u.Id == fromid).FirstOrDefault();
+                User us = Database.User.Include(u => u.UserProfession).ThenInclude(p => p.IdProfessionNavigation).Where(u => u.Id == fromid).FirstOrDefault();
 
                 bool res = await SendShareEmail("Mitch", us, null, tomail);
                 

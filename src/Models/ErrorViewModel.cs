@@ -1,0 +1,7 @@
+namespace Mitch.Models
+{
+    public class ErrorViewModel
+    {
+        public string RequestId { get; set; }
+    }
+}
