@@ -2,7 +2,6 @@
 # Installs and starts what the tests need (MariaDB, an SMTP server with STARTTLS), then builds and runs the tests.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-ROOT="$PWD"
 
 if ! command -v mysqld_safe >/dev/null || ! /usr/bin/python3 -c 'import aiosmtpd' 2>/dev/null; then
   apt-get update
