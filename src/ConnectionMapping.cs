@@ -29,10 +29,13 @@ namespace Mitch
 
         public IEnumerable<string> GetConnections(T key)
         {
-            HashSet<string> connections;
-            if (_connections.TryGetValue(key, out connections))
+            lock (_connections)
             {
-                return connections;
+                HashSet<string> connections;
+                if (_connections.TryGetValue(key, out connections))
+                {
+                    return connections.ToList();
+                }
             }
 
             return Enumerable.Empty<string>();

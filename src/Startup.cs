@@ -1,8 +1,10 @@
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading.Tasks;
 using Mitch.Hub;
 using Mitch.Security;
+using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -43,6 +45,18 @@ namespace Mitch
                                IssuerSigningKey = new SymmetricSecurityKey(Encoding.ASCII.GetBytes(Configuration.GetSection("AppSettings:Token").Value)),
                                ValidateIssuer = false,
                                ValidateAudience = false
+                           };
+                           // SignalR clients in a browser can send the token of /chathub only in the query string
+                           options.Events = new JwtBearerEvents
+                           {
+                               OnMessageReceived = context =>
+                               {
+                                   if (context.Request.Path.StartsWithSegments("/chathub"))
+                                   {
+                                       context.Token = context.Request.Query["access_token"];
+                                   }
+                                   return Task.CompletedTask;
+                               }
                            };
                        });
 
@@ -99,6 +113,7 @@ namespace Mitch
 
 
             app.UseRouting();
+            app.UseAuthorization();
 
             app.UseEndpoints(endpoints =>
             {

@@ -57,7 +57,7 @@ namespace Mitch.Controllers
 
                 try
                 {
-                    long id = dto.id;
+                    long id = currentUser.Id;
                     string fff = id.ToString() + "/photo";
                     string fff2 = "";
 
@@ -69,10 +69,6 @@ namespace Mitch.Controllers
                 {
                     System.Console.WriteLine("ex" + ex.Message);
                 }
-                currentUser.Onesignalid = pushid;
-
-                Database.SaveChanges();
-
                 SecurityUtils su = new SecurityUtils();
 
                 if (!su.ValidateUser(dto.email, dto.password))
@@ -90,6 +86,9 @@ namespace Mitch.Controllers
                     return new ResponseDTO<Object>(ExitValue.ERR_AUTH_CODE, ExitValue.ERR_AUTH_DESC);
                 }
 
+                currentUser.Onesignalid = pushid;
+
+                Database.SaveChanges();
 
                 //	generate the jwt for the local user...
                 string JwtToken = su.CreateToken(currentUser);
@@ -156,7 +155,7 @@ namespace Mitch.Controllers
                 
                 try
                 {
-                    long id = dto.id;
+                    long id = currentUser.Id;
                     string fff = id.ToString() + "/photo";
                     string fff2 = "";
 

@@ -164,6 +164,10 @@ namespace Mitch.Controllers
             log.Info("BannerController - POSTUploadPhoto - START");
 
             Banner banner = Database.Banner.Find(id_banner);
+            if (banner == null)
+            {
+                return new ResponseDTO<Object>(ExitValue.ERR_NOTFOUND_CODE, ExitValue.ERR_NOTFOUND_DESC);
+            }
 
             string filename = "";
 
@@ -252,7 +256,11 @@ namespace Mitch.Controllers
                 }
 
                 //ERASE IMAGE FROM STATIC DIRECTORY!!!!!!!!!!!!
-                System.IO.File.Delete(b.Url);
+                string picture = Path.GetFullPath(b.Url);
+                if (picture.StartsWith(Path.GetFullPath("Documenti/banner/")))
+                {
+                    System.IO.File.Delete(picture);
+                }
 
                 Database.Banner.Remove(b);
 

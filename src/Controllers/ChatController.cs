@@ -47,6 +47,10 @@ namespace Mitch.Controllers
                     log.Error("ChatController - POST - ERROR - Utente non esistente");
                     return new ResponseDTO<object>(ExitValue.ERR_NOTFOUND_CODE, ExitValue.ERR_NOTFOUND_DESC);
                 }
+                if (us.Email != User.Identity.Name)
+                {
+                    return new ResponseDTO<object>(ExitValue.ERR_PRIV_CODE, ExitValue.ERR_PRIV_DESC);
+                }
 
                 Chat n = new Chat();
                 n.IdReceiverNavigation = ur;
@@ -90,6 +94,10 @@ namespace Mitch.Controllers
                     d = new ResponseDTO<object>(ExitValue.ERR_NOTFOUND_CODE, ExitValue.ERR_NOTFOUND_DESC);
                     log.Info("ChatController - GET - END - " + d);
                     return d;
+                }
+                if (user == null || (user.Id != user1 && user.Id != user2))
+                {
+                    return new ResponseDTO<object>(ExitValue.ERR_PRIV_CODE, ExitValue.ERR_PRIV_DESC);
                 }
 
                 List<Chat> chats = Database.Chat.Where(x => (x.IdSender == user1 && x.IdReceiver == user2) || (x.IdSender == user2 && x.IdReceiver == user1)).ToList();
@@ -162,6 +170,10 @@ namespace Mitch.Controllers
                     log.Info("ChatController - DELETEMessages - END - " + d);
                     return d;
                 }
+                if (us.Email != User.Identity.Name && ur.Email != User.Identity.Name)
+                {
+                    return new ResponseDTO<object>(ExitValue.ERR_PRIV_CODE, ExitValue.ERR_PRIV_DESC);
+                }
 
                 List<Chat> chats = Database.Chat.Where(x => (x.IdSender == user1 && x.IdReceiver == user2) || (x.IdSender == user2 && x.IdReceiver == user1)).ToList();
 
@@ -202,9 +214,14 @@ namespace Mitch.Controllers
                 ResponseDTO<object> d = new ResponseDTO<object>();
 
                Chat chat = Database.Chat.Where(x => x.Id == id).FirstOrDefault();
+                String username = User.Identity.Name;
 
                 if (chat != null)
                 {
+                    if (!Database.User.Any(u => u.Email == username && (u.Id == chat.IdSender || u.Id == chat.IdReceiver)))
+                    {
+                        return new ResponseDTO<object>(ExitValue.ERR_PRIV_CODE, ExitValue.ERR_PRIV_DESC);
+                    }
 
 
                     Database.Chat.Remove(chat);

@@ -14,6 +14,7 @@ using Microsoft.Extensions.Configuration;
 
 namespace Mitch.Controllers
 {
+    [Authorize]
     public class MailController : ControllerBase
     {
         private string SMTP_SERVER => Smtp["Server"];
@@ -39,9 +40,16 @@ namespace Mitch.Controllers
             try
             {
                 User us = Database.User.Include(u => u.UserProfession).ThenInclude(p => p.IdProfessionNavigation).Where(u => u.Id == fromid).FirstOrDefault();
+                if (us == null || us.Email != User.Identity.Name)
+                {
+                    return new ResponseDTO<object>(ExitValue.ERR_PRIV_CODE, ExitValue.ERR_PRIV_DESC);
+                }
 
                 bool res = await SendShareEmail("Mitch", us, null, tomail);
-                
+                if (!res)
+                {
+                    return new ResponseDTO<object>(ExitValue.ERR_GENERIC_CODE, ExitValue.ERR_GENERIC_DESC);
+                }
 
                 return new ResponseDTO<object>();
             }
@@ -69,8 +77,8 @@ namespace Mitch.Controllers
                 body = body + "<br><br>Scarica l'app e ricercami come " + User.Name + "<br>Ci vediamo su Mitch!";
             
 
-                MailMessage mail = new MailMessage();
-                SmtpClient SmtpServer = new SmtpClient(SMTP_SERVER);
+                using MailMessage mail = new MailMessage();
+                using SmtpClient SmtpServer = new SmtpClient(SMTP_SERVER);
                 mail.From = new MailAddress(FROM_ADDRESS);
                 mail.To.Add(mailTo);
                 mail.Subject = mailObject;
@@ -91,9 +99,9 @@ namespace Mitch.Controllers
 
                 return true;
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
-               
+                log.Error(e);
                 return false;
             }
         }

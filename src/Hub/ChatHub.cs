@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.SignalR;
 using mitch.Utility;
 using Mitch.Models;
@@ -8,6 +9,7 @@ using System.Threading.Tasks;
 
 namespace Mitch.Hub
 {
+    [Authorize]
     public class ChatHub : Microsoft.AspNetCore.SignalR.Hub
     {
         private mitchdbContext Database;
@@ -23,6 +25,10 @@ namespace Mitch.Hub
 
         public async Task JoinChat(string user)
         {
+            if (user != Context.User.Identity.Name)
+            {
+                throw new HubException(ExitValue.ERR_PRIV_DESC);
+            }
             await Clients.All.SendAsync("JoinChat", user);
             _connections.Add(user, Context.ConnectionId);
         }
@@ -37,11 +43,19 @@ namespace Mitch.Hub
 
         public async Task SendMessage(string name, string who, string message)
         {
+            if (name != Context.User.Identity.Name)
+            {
+                throw new HubException(ExitValue.ERR_PRIV_DESC);
+            }
             Chat ch = new Chat();
 
             User sender = Database.User.Where((x => x.Email == name && x.Active == 1)).FirstOrDefault<User>();
 
             User destinatario = Database.User.Where((x => x.Email == who && x.Active == 1)).FirstOrDefault<User>();
+            if (sender == null || destinatario == null)
+            {
+                throw new HubException(ExitValue.ERR_NOTFOUND_DESC);
+            }
 
             ch.IdReceiver = destinatario.Id;
             ch.IdSender = sender.Id;

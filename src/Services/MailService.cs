@@ -17,8 +17,8 @@ namespace mitch.Services
         {
             try
             {
-                var f = new MailMessage();
-                var smtp = new SmtpClient(SMTP_SERVER);
+                using var f = new MailMessage();
+                using var smtp = new SmtpClient(SMTP_SERVER);
                 f.From = new MailAddress(FROM_ADDRESS);
                 f.To.Add(mailTo);
                 f.Subject = mailObject;
@@ -53,7 +53,7 @@ namespace mitch.Services
                 var professions = "<br><b>Professione: </b>";
                 foreach (UserProfession p in User.UserProfession)
                 {
-                    professions = professions + " " + p.IdUserNavigation.Description;
+                    professions = professions + " " + p.IdProfessionNavigation.Description;
                 }
 
 
@@ -69,8 +69,8 @@ namespace mitch.Services
                   "<br><br>Scarica l'app e ricercami come " + User.Nickname + "<br>Ci vediamo su Mitch!";
                 }
 
-                MailMessage f = new MailMessage();
-                SmtpClient smtp = new SmtpClient(SMTP_SERVER);
+                using MailMessage f = new MailMessage();
+                using SmtpClient smtp = new SmtpClient(SMTP_SERVER);
                 f.From = new MailAddress(FROM_ADDRESS);
                 f.To.Add(mailTo);
                 f.Subject = mailObject;

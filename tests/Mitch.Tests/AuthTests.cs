@@ -70,6 +70,10 @@ namespace Mitch.Tests
             var (_, id, email) = await host.SignUp("segreto");
 
             Assert.Equal("400023", HostFixture.Code(await Login(email, "sbagliata")));
+            using (var db = new mitchdbContext())
+            {
+                Assert.Null(db.User.Single(u => u.Id == id).Onesignalid);
+            }
             Assert.Equal("401", HostFixture.Code(await Login("nobody@example.com", "segreto")));
             Assert.Equal("401", HostFixture.Code(await Login(email, "segreto", "pushid=P2&is_from_dashboard=true")));
             var noSocial = await host.Call(HttpMethod.Post, "Auth/loginSocial?pushid=P1", JsonContent.Create(new { email = "nobody@example.com", name = "N" }));

@@ -6,6 +6,7 @@ using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http.Connections;
+using Microsoft.AspNetCore.SignalR;
 using Microsoft.AspNetCore.SignalR.Client;
 using Xunit;
 
@@ -40,7 +41,7 @@ namespace Mitch.Tests
             var a = await host.SignUp();
             var b = await host.SignUp();
             long toB = await Send(a.token, a.id, b.id, "Ciao, è così");
-            long toA = await Send(a.token, b.id, a.id, "Sì");
+            long toA = await Send(b.token, b.id, a.id, "Sì");
 
             var messages = await Messages(b.token, a.id, b.id);
 
@@ -72,6 +73,14 @@ namespace Mitch.Tests
         public async Task ChatRefusals()
         {
             var a = await host.SignUp();
+            var b = await host.SignUp();
+            long mine = await Send(a.token, a.id, a.id, "mio");
+            var asOther = await host.Call(HttpMethod.Post, "Chat/message", JsonContent.Create(new { id_user_sender = b.id, id_user_receiver = a.id, message = "x" }), a.token);
+            Assert.Equal("403", HostFixture.Code(asOther));
+            Assert.Equal("403", HostFixture.Code(await host.Call(HttpMethod.Get, $"Chat/messages?user1={a.id}&user2={a.id}", token: b.token)));
+            Assert.Equal("403", HostFixture.Code(await host.Call(HttpMethod.Delete, $"Chat/delmessages?user1={a.id}&user2={a.id}", token: b.token)));
+            Assert.Equal("403", HostFixture.Code(await host.Call(HttpMethod.Put, "Chat/delsinglemsg?id=" + mine, token: b.token)));
+            Assert.Single(await Messages(a.token, a.id, a.id));
             var unknown = await host.Call(HttpMethod.Post, "Chat/message", JsonContent.Create(new { id_user_sender = a.id, id_user_receiver = -1, message = "x" }), a.token);
             Assert.Equal("404", HostFixture.Code(unknown));
             Assert.Equal("400", HostFixture.Code(await host.Call(HttpMethod.Post, "Chat/message", new StringContent("", Encoding.UTF8, "application/json"), a.token)));
@@ -79,18 +88,19 @@ namespace Mitch.Tests
             Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
         }
 
-        private async Task<HubConnection> Join(string email, TaskCompletionSource<string> received)
+        private async Task<HubConnection> Join((string token, long id, string email) user, TaskCompletionSource<string> received)
         {
             var connection = new HubConnectionBuilder()
                 .WithUrl(host.Server.BaseAddress + "chathub", options =>
                 {
                     options.Transports = HttpTransportType.LongPolling;
                     options.HttpMessageHandlerFactory = _ => host.Server.CreateHandler();
+                    options.AccessTokenProvider = () => Task.FromResult(user.token);
                 })
                 .Build();
             connection.On<string, string>("ReceiveMessage", (name, message) => received.TrySetResult(name + ": " + message));
             await connection.StartAsync();
-            await connection.InvokeAsync("JoinChat", email);
+            await connection.InvokeAsync("JoinChat", user.email);
             return connection;
         }
 
@@ -101,8 +111,12 @@ namespace Mitch.Tests
             var b = await host.SignUp();
             var atA = new TaskCompletionSource<string>();
             var atB = new TaskCompletionSource<string>();
-            await using var connectionA = await Join(a.email, atA);
-            await using var connectionB = await Join(b.email, atB);
+            await using var connectionA = await Join(a, atA);
+            await using var connectionB = await Join(b, atB);
+            await Assert.ThrowsAsync<HubException>(() => connectionA.InvokeAsync("JoinChat", b.email));
+            await Assert.ThrowsAsync<HubException>(() => connectionA.InvokeAsync("SendMessage", b.email, a.email, "falso"));
+            var unknown = await Assert.ThrowsAsync<HubException>(() => connectionA.InvokeAsync("SendMessage", a.email, "nobody@example.com", "x"));
+            Assert.Contains("Risorsa non trovata", unknown.Message);
 
             await connectionA.InvokeAsync("SendMessage", a.email, b.email, "Ciao dal hub");
 

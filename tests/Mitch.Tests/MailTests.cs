@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Mitch.Models;
@@ -32,7 +33,12 @@ namespace Mitch.Tests
             }
             string to = Guid.NewGuid().ToString("N") + "@example.com";
 
-            var answer = await host.Call(HttpMethod.Get, $"Mail/share?fromid={user.id}&tomail={to}");
+            var other = await host.SignUp();
+            Assert.Equal(HttpStatusCode.Unauthorized, (await host.CreateClient().GetAsync($"/api/mitch/v1/Mail/share?fromid={user.id}&tomail={to}")).StatusCode);
+            Assert.Equal("403", HostFixture.Code(await host.Call(HttpMethod.Get, $"Mail/share?fromid={user.id}&tomail={to}", token: other.token)));
+            Assert.Equal("410", HostFixture.Code(await host.Call(HttpMethod.Get, $"Mail/share?fromid={user.id}&tomail=nessuno", token: user.token)));
+
+            var answer = await host.Call(HttpMethod.Get, $"Mail/share?fromid={user.id}&tomail={to}", token: user.token);
 
             Assert.Equal("200", HostFixture.Code(answer));
             string maildir = Path.Combine(Environment.GetEnvironmentVariable("MITCH_TEST_MAILDIR"), "new");
