@@ -58,11 +58,11 @@ namespace Mitch.Controllers
                 try
                 {
                     long id = currentUser.Id;
-                    string fff = id.ToString() + "/photo";
-                    string fff2 = "";
+                    string photoFolder = id.ToString() + "/photo";
+                    string photoFolderPath = "";
 
-                    fff2 = System.IO.Path.Combine("Documenti/", fff);
-                    System.IO.Directory.CreateDirectory(fff2);
+                    photoFolderPath = System.IO.Path.Combine("Documenti/", photoFolder);
+                    System.IO.Directory.CreateDirectory(photoFolderPath);
 
                 }
                 catch (Exception ex)
@@ -73,10 +73,9 @@ namespace Mitch.Controllers
 
                 if (!su.ValidateUser(dto.email, dto.password))
                 {
-                    string bb = Convert.FromBase64String(currentUser.Password).ToString();
                     string decodedString = Encoding.UTF8.GetString(Convert.FromBase64String(currentUser.Password));
                     User currentUserCodified = Database.User.Where(u => u.Email == dto.email && u.Active == 1).FirstOrDefault<User>();
-                    if(currentUserCodified != null && !(Encoding.UTF8.GetString(Convert.FromBase64String(currentUser.Password))).Equals(dto.password))
+                    if(currentUserCodified != null && !decodedString.Equals(dto.password))
                     {
                         return new ResponseDTO<Object>(ExitValue.ERR_PASSWORD_CODE, ExitValue.ERR_PASSWORD_DESC);
                     }
@@ -95,7 +94,7 @@ namespace Mitch.Controllers
 
                 List<string> responses = new List<string>();
 
-                responses.Add(Convert.ToString(JwtToken));
+                responses.Add(JwtToken);
                 responses.Add(currentUser.Id.ToString());
 
                 log.Info("AuthController - POSTlogin - token created for user id: " + currentUser.Id);
@@ -147,7 +146,7 @@ namespace Mitch.Controllers
                     string JwtToken = su.CreateToken(currentUser);
 
                     List<string> responses = new List<string>();
-                    responses.Add(Convert.ToString(JwtToken));
+                    responses.Add(JwtToken);
                     responses.Add(currentUser.Id.ToString());
 
                     return new ResponseDTO<object>(responses);
@@ -156,11 +155,11 @@ namespace Mitch.Controllers
                 try
                 {
                     long id = currentUser.Id;
-                    string fff = id.ToString() + "/photo";
-                    string fff2 = "";
+                    string photoFolder = id.ToString() + "/photo";
+                    string photoFolderPath = "";
 
-                    fff2 = System.IO.Path.Combine("Documenti/", fff);
-                    System.IO.Directory.CreateDirectory(fff2);
+                    photoFolderPath = System.IO.Path.Combine("Documenti/", photoFolder);
+                    System.IO.Directory.CreateDirectory(photoFolderPath);
 
                 }
                 catch (Exception)
@@ -174,7 +173,7 @@ namespace Mitch.Controllers
                 string JwtToken1 = su1.CreateToken(currentUser);
 
                 List<string> responses1 = new List<string>();
-                responses1.Add(Convert.ToString(JwtToken1));
+                responses1.Add(JwtToken1);
                 responses1.Add(currentUser.Id.ToString());
 
                 log.Info("AuthController - POSTloginSocial - token created for user id: " + currentUser.Id);
