@@ -44,8 +44,7 @@ namespace Mitch.Controllers
         public ResponseDTO<object> GET()
         {
             log.Info("BannerController - GET - START");
-            List<ErrorDTO> errList = new List<ErrorDTO>();
-            List<BannerDTO> banenrs = new List<BannerDTO>();
+            List<BannerDTO> banners = new List<BannerDTO>();
 
             try
             {
@@ -59,12 +58,12 @@ namespace Mitch.Controllers
                         BannerDTO bDTO = new BannerDTO(){
                             url = banner.Url
                         };
-                        banenrs.Add(bDTO);
+                        banners.Add(bDTO);
                     }
                 }
 
                 log.Info("BannerController - GET - END");
-                return new ResponseDTO<Object>((Object)banenrs);
+                return new ResponseDTO<Object>(banners);
             }
             catch (Exception e)
 
@@ -137,9 +136,9 @@ namespace Mitch.Controllers
 
                     Database.SaveChanges();
 
-                    foreach(var connection in banners)
+                    foreach(var banner in banners)
                     {
-                        Database.Banner.Add(connection);
+                        Database.Banner.Add(banner);
                     }
                     
                     Database.SaveChanges();
@@ -223,7 +222,7 @@ namespace Mitch.Controllers
                 };
 
                 log.Info("BannerController - POSTUploadPhoto - END"); 
-                return new ResponseDTO<Object>((Object)bDTO);
+                return new ResponseDTO<Object>(bDTO);
 
 
 
@@ -242,7 +241,6 @@ namespace Mitch.Controllers
         {
             log.Info("BannerController - DELETE - START - id: " + id);
             ResponseDTO<Object> errCodes = new ResponseDTO<object>();
-            List<ErrorDTO> errList = new List<ErrorDTO>();
 
             try
             {
