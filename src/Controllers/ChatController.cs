@@ -28,7 +28,6 @@ namespace Mitch.Controllers
         [System.Web.Http.Cors.EnableCors(origins: "*", headers: "*", methods: "*")]
         public ResponseDTO<object> POST([FromBody] MessageDTO Dto)
         {
-            List<ErrorDTO> errorList = new List<ErrorDTO>();
             if (Dto == null)
             {
                 return new ResponseDTO<object>(ExitValue.ERR_VALID_CODE, ExitValue.ERR_VALID_DESC);
@@ -43,7 +42,6 @@ namespace Mitch.Controllers
 
                 if (us == null || ur == null)
                 {
-                    ResponseDTO<object> resResponseDTO = new ResponseDTO<object>(ExitValue.ERR_GENERIC_CODE, ExitValue.ERR_GENERIC_DESC);
                     log.Error("ChatController - POST - ERROR - Utente non esistente");
                     return new ResponseDTO<object>(ExitValue.ERR_NOTFOUND_CODE, ExitValue.ERR_NOTFOUND_DESC);
                 }

@@ -49,9 +49,9 @@ namespace Mitch.Hub
             }
             Chat ch = new Chat();
 
-            User sender = Database.User.Where((x => x.Email == name && x.Active == 1)).FirstOrDefault<User>();
+            User sender = Database.User.Where(x => x.Email == name && x.Active == 1).FirstOrDefault<User>();
 
-            User destinatario = Database.User.Where((x => x.Email == who && x.Active == 1)).FirstOrDefault<User>();
+            User destinatario = Database.User.Where(x => x.Email == who && x.Active == 1).FirstOrDefault<User>();
             if (sender == null || destinatario == null)
             {
                 throw new HubException(ExitValue.ERR_NOTFOUND_DESC);
