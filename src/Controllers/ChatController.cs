@@ -50,18 +50,18 @@ namespace Mitch.Controllers
                     return new ResponseDTO<object>(ExitValue.ERR_PRIV_CODE, ExitValue.ERR_PRIV_DESC);
                 }
 
-                Chat n = new Chat();
-                n.IdReceiverNavigation = ur;
-                n.IdSenderNavigation = us;
-                n.Message = Dto.message;
-                n.CreateDate = DateTime.Now;
-                Database.Chat.Add(n);
+                Chat chat = new Chat();
+                chat.IdReceiverNavigation = ur;
+                chat.IdSenderNavigation = us;
+                chat.Message = Dto.message;
+                chat.CreateDate = DateTime.Now;
+                Database.Chat.Add(chat);
 
                 Database.SaveChanges();
 
                 log.Info("ChatController - POST - END - SUCCESS");
 
-                return new ResponseDTO<object>(n.Id);
+                return new ResponseDTO<object>(chat.Id);
             }
             catch (Exception e)
             {
