@@ -48,8 +48,7 @@ namespace mitch.Converters
 
                 if (!string.IsNullOrEmpty(Dto.password))
                 {
-                    byte[] password_byte = new byte[Dto.password.Length];
-                    password_byte = System.Text.Encoding.UTF8.GetBytes(Dto.password);
+                    byte[] password_byte = System.Text.Encoding.UTF8.GetBytes(Dto.password);
                     pw = Convert.ToBase64String(password_byte);
                     User.Password = pw;
                 }
@@ -70,8 +69,8 @@ namespace mitch.Converters
             string position = String.Format(CultureInfo.InvariantCulture.NumberFormat,
                 "SRID=4326;POINT({0} {1})", Dto.last_longitude, Dto.last_latitude);
 
-            MySqlGeometry loca = MySqlGeometry.Parse(position);
-            User.Position = loca;
+            MySqlGeometry location = MySqlGeometry.Parse(position);
+            User.Position = location;
 
             User.Social = Dto.social;
 

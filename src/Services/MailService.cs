@@ -17,16 +17,16 @@ namespace mitch.Services
         {
             try
             {
-                using var f = new MailMessage();
+                using var mail = new MailMessage();
                 using var smtp = new SmtpClient(SMTP_SERVER);
-                f.From = new MailAddress(FROM_ADDRESS);
-                f.To.Add(mailTo);
-                f.Subject = mailObject;
-                f.Body = body;
+                mail.From = new MailAddress(FROM_ADDRESS);
+                mail.To.Add(mailTo);
+                mail.Subject = mailObject;
+                mail.Body = body;
 
                 if (!string.IsNullOrEmpty(filePath))
                 {
-                    f.Attachments.Add(new Attachment(filePath));
+                    mail.Attachments.Add(new Attachment(filePath));
                 }
 
                 smtp.Port = 587;
@@ -34,7 +34,7 @@ namespace mitch.Services
                 smtp.Credentials = new NetworkCredential(SENDER_USERNAME, SENDER_PASSWORD);
                 smtp.EnableSsl = true;
 
-                smtp.Send(f);
+                smtp.Send(mail);
                 return true;
             }
             catch (Exception)
@@ -69,17 +69,17 @@ namespace mitch.Services
                   "<br><br>Scarica l'app e ricercami come " + User.Nickname + "<br>Ci vediamo su Mitch!";
                 }
 
-                using MailMessage f = new MailMessage();
+                using MailMessage mail = new MailMessage();
                 using SmtpClient smtp = new SmtpClient(SMTP_SERVER);
-                f.From = new MailAddress(FROM_ADDRESS);
-                f.To.Add(mailTo);
-                f.Subject = mailObject;
-                f.Body = body;
-                f.IsBodyHtml = true;
+                mail.From = new MailAddress(FROM_ADDRESS);
+                mail.To.Add(mailTo);
+                mail.Subject = mailObject;
+                mail.Body = body;
+                mail.IsBodyHtml = true;
 
                 if (!string.IsNullOrEmpty(filePath))
                 {
-                    f.Attachments.Add(new Attachment(filePath));
+                    mail.Attachments.Add(new Attachment(filePath));
                 }
 
                 smtp.Port = 587;
@@ -87,7 +87,7 @@ namespace mitch.Services
                 smtp.Credentials = new NetworkCredential(SENDER_USERNAME, SENDER_PASSWORD);
                 smtp.EnableSsl = true;
 
-                smtp.Send(f);
+                smtp.Send(mail);
                 return true;
 
 
